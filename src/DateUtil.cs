@@ -1,0 +1,22 @@
+using java.lang;
+using java.text;
+using java.util;
+namespace cn.jallelio.netpay.util
+{
+
+    public class DateUtil
+    {
+
+        [IKVM.Attributes.LineNumberTable(6)]
+        public DateUtil()
+        {
+        }
+
+        [IKVM.Attributes.LineNumberTable(14)]
+        public static string getCurrentDate()
+        {
+            SimpleDateFormat dateFormat = new SimpleDateFormat("yyyyMMdd");
+            return ((DateFormat)dateFormat).format(new Date());
+        }
+    }
+}
