@@ -40,7 +40,7 @@ namespace cn.jallelio.netpay.util.spring {
                 // Returns the response body as a string; use the two-map overload to send headers
                 // or get the full response.
                 return HttpUtil.post(this.url, paramMap, this.encoding, this.readTimeout, this.connectTimeout);
-            } catch (System.Exception thrown) {
+            } catch (global::System.Exception thrown) {
                 // MapException turns the .NET exception into its Java form; a null result means it
                 // has no Java counterpart, so the original is rethrown unchanged.
                 Exception e = ByteCodeHelper.MapException<Exception>(thrown, ByteCodeHelper.MapFlags.None);
@@ -69,7 +69,7 @@ namespace cn.jallelio.netpay.util.spring {
                 req.setConnectTimeoutMS(this.connectTimeout);
                 req.setResponseEncoding(this.encoding);
                 return HttpUtil.fire(req);
-            } catch (System.Exception thrown) {
+            } catch (global::System.Exception thrown) {
                 Exception e = ByteCodeHelper.MapException<Exception>(thrown, ByteCodeHelper.MapFlags.None);
                 if (e == null)
                     throw;
