@@ -135,13 +135,13 @@ public class HttpUtil
             string contentType = c.getContentType();
             if (contentType != null)
             {
-                // The charset is whatever follows "charset=" to the end of the header, so
-                // "text/html; charset=GBK; x=y" yields "GBK; x=y", which GetEncoding will reject.
+                // The charset is what follows "charset=" up to the next ";", so
+                // "text/html; charset=GBK; x=y" yields "GBK".
                 // The server's charset overrides req's response encoding.
                 int idx = contentType.ToLower().IndexOf("charset=");
                 if (idx != -1)
                 {
-                    encoding = contentType.Substring(idx + 8);
+                    encoding = contentType.Substring(idx + 8).Split(';')[0].Trim();
                 }
             }
 
@@ -387,14 +387,15 @@ public class HttpUtil
     }
 
     /// <summary>
-    /// Sample POST of two parameters with default settings; errors are printed, not thrown.
+    /// Sample POST of two parameters with default settings, to the URL given as the first argument
+    /// or else to the gateway; errors are printed, not thrown.
     /// </summary>
     public static void main(string[] args)
     {
         try
         {
             HttpRequest req = new HttpRequest();
-            req.setUrl("https://gateway.example/gateway/gateway.do");
+            req.setUrl(args != null && args.Length > 0 ? args[0] : "https://gateway.example/gateway/gateway.do");
             req.setMethod(HttpMethod.POST);
             java.util.HashMap paramMap = new java.util.HashMap();
             paramMap.put("service", "query_timestamp");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using cn.jallelio.netpay.util;
@@ -39,8 +38,8 @@ public class CryptoTests
     [Fact]
     public void GenkeyPrintsKeysThatRsaSignToolSignsAndVerifiesWith()
     {
-        Assert.Equal("Please input argument [genkey]", Start("RSAUtil").Trim());
-        var keys = Start("RSAUtil", "genkey").Split('\n', StringSplitOptions.RemoveEmptyEntries)
+        Assert.Equal("Please input argument [genkey]", Helpers.Start("RSAUtil").Trim());
+        var keys = Helpers.Start("RSAUtil", "genkey").Split('\n', StringSplitOptions.RemoveEmptyEntries)
             .Select(line => line.Split(" = ")).ToDictionary(parts => parts[0], parts => parts[1].Trim());
         Assert.Equal(new[] { "public_key_modules", "public_key_exponent", "private_key_modules", "private_key_exponent" }, keys.Keys);
 
@@ -65,22 +64,4 @@ public class CryptoTests
         Assert.Throws<java.lang.IllegalArgumentException>(() => tool.init());
     }
 
-    private static string Hex(java.math.BigInteger value) => ByteUtil.byteToHex(value.toByteArray());
-
-    // Runs the start as a user would, and gives what it printed.
-    internal static string Start(params string[] args)
-    {
-        var output = new StringWriter();
-        TextWriter original = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Program.Main(args);
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
-        return output.ToString();
-    }
-}
+    private static string Hex(java.math.BigInteger value) => ByteUtil.byteToHex(value.toByteArray());}

@@ -46,9 +46,9 @@ public class UtilTests
     [Fact]
     public void QueryStringIsEncodedInTheGivenCharsetWithEmptySidesForNulls()
     {
-        Assert.Equal("name=%D6%D0%CE%C4", HttpUtil.toQueryString(Map("name", "中文"), "GBK"));
-        Assert.Equal("k=", HttpUtil.toQueryString(Map("k", null), "GBK"));
-        Assert.Equal("=v", HttpUtil.toQueryString(Map(null, "v"), "UTF-8"));
+        Assert.Equal("name=%D6%D0%CE%C4", HttpUtil.toQueryString(Helpers.Map("name", "中文"), "GBK"));
+        Assert.Equal("k=", HttpUtil.toQueryString(Helpers.Map("k", null), "GBK"));
+        Assert.Equal("=v", HttpUtil.toQueryString(Helpers.Map(null, "v"), "UTF-8"));
         Assert.Equal("", HttpUtil.toQueryString(null, "GBK"));
     }
 
@@ -58,15 +58,5 @@ public class UtilTests
         Assert.Equal(new[] { HttpUtil.HttpMethod.POST, HttpUtil.HttpMethod.GET }, HttpUtil.HttpMethod.values());
         Assert.Same(HttpUtil.HttpMethod.POST, HttpUtil.HttpMethod.valueOf("POST"));
         Assert.Throws<java.lang.IllegalArgumentException>(() => HttpUtil.HttpMethod.valueOf("post"));
-    }
-
-    internal static java.util.Map Map(params string[] keysAndValues)
-    {
-        var map = new java.util.HashMap();
-        for (int i = 0; i < keysAndValues.Length; i += 2)
-        {
-            map.put(keysAndValues[i], keysAndValues[i + 1]);
-        }
-        return map;
     }
 }
