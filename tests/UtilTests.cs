@@ -59,4 +59,13 @@ public class UtilTests
         Assert.Same(HttpUtil.HttpMethod.POST, HttpUtil.HttpMethod.valueOf("POST"));
         Assert.Throws<java.lang.IllegalArgumentException>(() => HttpUtil.HttpMethod.valueOf("post"));
     }
+
+    [Fact]
+    public void ParseMapsEachChildOfTheRootToItsTextAndRefusesMalformedXml()
+    {
+        java.util.Map map = SimpleXmlUtil.parse("<?xml version=\"1.0\" encoding=\"GBK\"?><gateway><is_success>F</is_success><error>服务不存在</error><timestamp>1797167457949</timestamp></gateway>");
+        Assert.Equal(3, map.size());
+        Assert.Equal(("F", "服务不存在", "1797167457949"), (map.get("is_success"), map.get("error"), map.get("timestamp")));
+        Assert.ThrowsAny<System.Xml.XmlException>(() => SimpleXmlUtil.parse("<gateway><is_success>T</gateway>"));
+    }
 }

@@ -32,11 +32,6 @@ namespace java.lang
         public IllegalArgumentException(string message, global::System.Exception cause) : base(message, cause) { }
     }
 
-    public class NoClassDefFoundError : Throwable
-    {
-        public NoClassDefFoundError(string message) : base(message, null) { }
-    }
-
     // java.lang.String's instance methods, called as static helpers on .NET strings.
     public static class String
     {
