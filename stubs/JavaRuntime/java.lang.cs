@@ -21,8 +21,8 @@ namespace java.lang
     public class RuntimeException : Exception
     {
         public RuntimeException(string message) : base(message) { }
-        // As in Java, the message of an exception made from a cause is the cause's.
-        public RuntimeException(global::System.Exception cause) : base(cause?.ToString(), cause) { }
+        // As in Java, the message of an exception made from a cause names the cause's class and message.
+        public RuntimeException(global::System.Exception cause) : base(cause == null ? null : cause.GetType().FullName + ": " + cause.Message, cause) { }
         public RuntimeException(string message, global::System.Exception cause) : base(message, cause) { }
     }
 
