@@ -135,13 +135,13 @@ public class HttpUtil
             string contentType = c.getContentType();
             if (contentType != null)
             {
-                // The charset is what follows "charset=" up to the next ";", so
-                // "text/html; charset=GBK; x=y" yields "GBK".
+                // The charset is what follows "charset=" up to the next ";", without quotes, so
+                // "text/html; charset=GBK; x=y" and "text/html; charset=\"GBK\"" yield "GBK".
                 // The server's charset overrides req's response encoding.
                 int idx = contentType.ToLower().IndexOf("charset=");
                 if (idx != -1)
                 {
-                    encoding = contentType.Substring(idx + 8).Split(';')[0].Trim();
+                    encoding = contentType.Substring(idx + 8).Split(';')[0].Trim().Trim('"');
                 }
             }
 

@@ -33,6 +33,8 @@ public class CryptoTests
         Assert.False(RSAUtil.verify(publicKey, Encoding.ASCII.GetBytes("order=1001&amount=99.9"), sign));
         Assert.Equal(Text, RSAUtil.simpleCrypt(privateKey, RSAUtil.simpleCrypt(publicKey, Text)));
         Assert.Equal(Text, RSAUtil.simpleCrypt(publicKey, RSAUtil.simpleCrypt(privateKey, Text)));
+        byte[] topBitSet = Encoding.UTF8.GetBytes("订单号=1001");
+        Assert.Equal(topBitSet, RSAUtil.simpleCrypt(privateKey, RSAUtil.simpleCrypt(publicKey, topBitSet)));
     }
 
     [Fact]

@@ -102,7 +102,9 @@ namespace cn.jallelio.netpay.util.crypto
             }
             BigInteger input = new BigInteger(1, data);
             BigInteger value = input.modPow(exponent, modulus);
-            return value.toByteArray();
+            byte[] result = value.toByteArray();
+            // toByteArray puts a sign byte of 0 before a value whose top bit is set; it is not data.
+            return (result.Length > 1 && result[0] == 0) ? ByteUtil.sub(result, 1, result.Length - 1) : result;
         }
 
         [IKVM.Attributes.LineNumberTable(new byte[] { 160, 69, 104, 111, 163, 114, 107, 123, 127, 0, 123, 127, 0, 123, 127, 0, 124, 159, 1 }), IKVM.Attributes.Throws(new string[] { "java.lang.Exception" })]
