@@ -16,8 +16,7 @@ namespace cn.jallelio.netpay.util
             StringBuilder stringBuilder = new StringBuilder();
             for (int i = 0; i < bs.Length; i++)
             {
-                int value = bs[i];
-                string h = String.instancehelper_toUpperCase(Integer.toHexString(value));
+                string h = String.instancehelper_toUpperCase(Integer.toHexString(bs[i]));
                 stringBuilder.append((String.instancehelper_length(h) >= 2) ? h : new StringBuilder().append("0").append(h).toString());
             }
             return stringBuilder.toString();
@@ -31,9 +30,7 @@ namespace cn.jallelio.netpay.util
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 156, 116, 119, 110, 107, 55, 136 })]
         public static byte[] hexToByte(string hex)
         {
-            int hexLength = String.instancehelper_length(hex);
-            int remainder = hexLength % 2;
-            if (remainder == 1)
+            if (String.instancehelper_length(hex) % 2 == 1)
             {
                 hex = new StringBuilder().append("0").append(hex).toString();
             }

@@ -16,7 +16,7 @@ namespace cn.jallelio.netpay.util
         public static string getCurrentDate()
         {
             SimpleDateFormat dateFormat = new SimpleDateFormat("yyyyMMdd");
-            return ((DateFormat)dateFormat).format(new Date());
+            return dateFormat.format(new Date());
         }
     }
 }

@@ -20,7 +20,7 @@ public class HttpUtil
 
     public static string get(string urlStr)
     {
-        return get(urlStr, (string)null);
+        return get(urlStr, null);
     }
 
     public static string get(string urlStr, string defaultReturnEncoding)
