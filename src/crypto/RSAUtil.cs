@@ -25,7 +25,7 @@ namespace cn.jallelio.netpay.util.crypto
         public static byte[] encrypt(Key key, byte[] data)
         {
             Cipher cipher = Cipher.getInstance(CIPHER_INSTANCE_KEY);
-            cipher.init(1, key);
+            cipher.init(Cipher.ENCRYPT_MODE, key);
             return cipher.doFinal(data);
         }
 
@@ -33,7 +33,7 @@ namespace cn.jallelio.netpay.util.crypto
         public static byte[] decrypt(Key key, byte[] data)
         {
             Cipher cipher = Cipher.getInstance(CIPHER_INSTANCE_KEY);
-            cipher.init(2, key);
+            cipher.init(Cipher.DECRYPT_MODE, key);
             return cipher.doFinal(data);
         }
 

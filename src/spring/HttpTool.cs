@@ -25,10 +25,10 @@ namespace cn.jallelio.netpay.util.spring {
         [LineNumberTable(new byte[] {159, 159, 232, 70, 171, 171, 235, 52})]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpTool() : base() {
-            // Timeouts are in milliseconds: 60000 gives a 60 s read limit, 1000 gives a 1 s
-            // connect limit.
+            // Timeouts are in milliseconds: 60000 gives a 60 s read limit, and the connect limit is
+            // HttpUtil's 1 s.
             this.readTimeout = 60000;
-            this.connectTimeout = 1000;
+            this.connectTimeout = HttpUtil.DEFAULT_CONNECT_TIMEOUT;
             this.encoding = "GBK";
         }
 

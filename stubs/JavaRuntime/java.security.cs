@@ -153,6 +153,9 @@ namespace javax.crypto
 {
     public class Cipher
     {
+        public const int ENCRYPT_MODE = 1;
+        public const int DECRYPT_MODE = 2;
+
         private bool encrypting;
         private RsaKeyParameters key;
 
@@ -162,10 +165,10 @@ namespace javax.crypto
             return new Cipher();
         }
 
-        // mode 1 encrypts, 2 decrypts; the key is an RSA public or private key.
+        // The key is an RSA public or private key.
         public void init(int mode, java.security.Key key)
         {
-            encrypting = mode == 1;
+            encrypting = mode == ENCRYPT_MODE;
             bool isPrivate = key is RSAPrivateKey;
             BigInteger exponent = isPrivate ? ((RSAPrivateKey)key).getPrivateExponent() : ((RSAPublicKey)key).getPublicExponent();
             this.key = new RsaKeyParameters(isPrivate, ToBouncyCastle(((RSAKey)key).getModulus()), ToBouncyCastle(exponent));
