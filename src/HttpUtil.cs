@@ -61,9 +61,9 @@ public class HttpUtil
             }
             else
             {
-                var startS = urlStr.Substring(0, idx + 1);
-                var urlS = urlStr.Substring(idx + 1);
-                urlStr = startS + querystring + (urlS.Length > 0 ? "&" : "") + urlS;
+                var urlPrefix = urlStr.Substring(0, idx + 1);
+                var urlQuery = urlStr.Substring(idx + 1);
+                urlStr = urlPrefix + querystring + (urlQuery.Length > 0 ? "&" : "") + urlQuery;
             }
         }
 

@@ -117,14 +117,14 @@ namespace cn.jallelio.netpay.util.crypto
             }
             if (String.instancehelper_equals("genkey", args[0]))
             {
-                KeyPair key = generateKeyPair(1024);
-                string publicModulus = ByteUtil.byteToHex(((RSAKey)key.getPublic()).getModulus().toByteArray());
+                KeyPair keyPair = generateKeyPair(1024);
+                string publicModulus = ByteUtil.byteToHex(((RSAKey)keyPair.getPublic()).getModulus().toByteArray());
                 java.lang.System.@out.println(new StringBuilder().append("public_key_modules = ").append(publicModulus).toString());
-                string publicExponent = ByteUtil.byteToHex(((RSAPublicKey)key.getPublic()).getPublicExponent().toByteArray());
+                string publicExponent = ByteUtil.byteToHex(((RSAPublicKey)keyPair.getPublic()).getPublicExponent().toByteArray());
                 java.lang.System.@out.println(new StringBuilder().append("public_key_exponent = ").append(publicExponent).toString());
-                string privateModulus = ByteUtil.byteToHex(((RSAKey)key.getPrivate()).getModulus().toByteArray());
+                string privateModulus = ByteUtil.byteToHex(((RSAKey)keyPair.getPrivate()).getModulus().toByteArray());
                 java.lang.System.@out.println(new StringBuilder().append("private_key_modules = ").append(privateModulus).toString());
-                string privateExponent = ByteUtil.byteToHex(((RSAPrivateKey)key.getPrivate()).getPrivateExponent().toByteArray());
+                string privateExponent = ByteUtil.byteToHex(((RSAPrivateKey)keyPair.getPrivate()).getPrivateExponent().toByteArray());
                 java.lang.System.@out.println(new StringBuilder().append("private_key_exponent = ").append(privateExponent).toString());
             }
         }
